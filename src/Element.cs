@@ -123,9 +123,7 @@ public class Element : MonoBehaviour
         {
             foreach (Electron electron in electrons)
             {
-                // connectedElectron is read with no null check, so every electron must be linked
-                // when a repeat bond forms.
-                if (electron.connectedElectron.GetComponentInParent<Element>() == element)
+                if (electron.connectedElectron && electron.connectedElectron.GetComponentInParent<Element>() == element)
                 {
                     electron.IncreaseBond();
                 }
