@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 public class Element : MonoBehaviour
 {
     /// <summary>
-    /// Declared but never read here; bond order is capped only by the switch in
+    /// Declared but never read; bond order is capped by Electron.IncreaseBond and by the switch in
     /// UpdateElectronBondCount.
     /// </summary>
     private const int tripleBondLimit = 3;
